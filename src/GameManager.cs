@@ -191,6 +191,7 @@ public class GameManager : MonoBehaviour {
 		ballScript.Explode ();
 
 		combo = 1;
+		updateComboCounter ();
 		totalBalls--;
 		updateBallCounter ();
 
@@ -225,6 +226,8 @@ public class GameManager : MonoBehaviour {
 		totalBalls = maxBalls;
 		columnsReady = false;
 		updateScore ();
+		updateBallCounter ();
+		updateComboCounter ();
 
 		StartCoroutine("enableColumns");
 		

@@ -11,7 +11,7 @@ public class PlayerScript : MonoBehaviour {
 		left, right, clear
 	}
 
-	paddleDirection lockedDirection;
+	paddleDirection lockedDirection = paddleDirection.clear;
 	paddleDirection currentMovement;
 
 	bool paddleSelected = false;
