@@ -123,7 +123,7 @@ public class BallScript : MonoBehaviour {
 		{
 			if(onBallCollideWithBrick != null)
 			{
-				onBallCollideWithBrick(gameObject, collider.gameObject);
+				onBallCollideWithBrick(gameObject, collision.gameObject);
 			}
 		}
 

@@ -100,7 +100,7 @@ public class GameManager : MonoBehaviour {
 
 	private void launchBall()
 	{
-		// ballLaunched allows one launch per spawn and is reset when a ball hits the ground.
+		// ballLaunched allows one launch per spawn and is reset when a ball is spawned.
 		if (!ballLaunched) {
 			
 			GameObject spawnPoint = paddle.transform.Find ("SpawnPoint").gameObject;
@@ -177,8 +177,8 @@ public class GameManager : MonoBehaviour {
 		}
 
 		// No ball spawns until the columns have finished appearing; after that a ball is spawned
-		// whenever the list is empty.
-		if (columnsReady && ballsInPlay.Count == 0) {
+		// whenever the list is empty and balls are left.
+		if (columnsReady && ballsInPlay.Count == 0 && totalBalls > 0) {
 			spawnBall ();
 		}
 	}
@@ -189,9 +189,13 @@ public class GameManager : MonoBehaviour {
 
 		BallScript ballScript = ball.GetComponent<BallScript>();
 		ballScript.Explode ();
+		ballsInPlay.Remove (ball);
 
 		combo = 1;
 		updateComboCounter ();
+		// A ball is lost from the counter only when no other ball is in play.
+		if (ballsInPlay.Count > 0)
+			return;
 		totalBalls--;
 		updateBallCounter ();
 
@@ -262,5 +266,6 @@ public class GameManager : MonoBehaviour {
 		ball.transform.name = "Ball";
 		ball.rigidbody.isKinematic = true;
 		ballsInPlay.Add (ball);
+		ballLaunched = false;
 	}
 }

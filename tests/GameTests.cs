@@ -102,10 +102,16 @@ public class Jobs {
 		for (int combo = 3; combo <= 10; combo++)
 			game.Run("hit paddle");
 		Assert.Equal(2, game.manager.ballsInPlay.Count);
+		Assert.Empty(Waiting(game));
 		Assert.Equal("extraBall", Engine.sounds.Last());
 		for (int combo = 11; combo <= 20; combo++)
 			game.Run("hit paddle");
 		Assert.Equal(3, game.manager.ballsInPlay.Count);
+		game = Start(Launch + "hit brick 0, " + string.Concat(Enumerable.Repeat("hit paddle, ", 9)) + "hit ground, hit brick 1");
+		Assert.Equal("Balls: 5", game.manager.ballsText.text);
+		for (int combo = 2; combo <= 10; combo++)
+			game.Run("hit paddle");
+		Assert.Equal("extraBall", Engine.sounds.Last());
 	}
 
 	[Fact]
@@ -118,8 +124,9 @@ public class Jobs {
 	[Fact]
 	public void ALostBallExplodesGoesAndCostsABallAndTheLastShowsPlayAgain()
 	{
-		Game game = Start(Launch + "hit brick 0, hit paddle, hit ground");
+		Game game = Start(Launch + "hit brick 0, hit paddle");
 		GameObject lost = game.manager.ballsInPlay[0];
+		game.Run("hit ground");
 		Assert.True(lost.transform.Find("Explosion").gameObject.activeSelf);
 		Assert.Equal("ballExplosion", Engine.sounds.Last());
 		Assert.Equal(new[] { "Score: 10", "Combo: x1", "Balls: 4" }, Texts(game));
