@@ -52,7 +52,7 @@ public class GameManager : MonoBehaviour {
 		BallScript.onBallCollideWithPaddle -= CollideWithPaddle;
 	}
 
-	public void CollideWithBrick(GameObject Ball, GameObject brick)
+	public void CollideWithBrick(GameObject ball, GameObject brick)
 	{
 		score += brickPoint * combo;
 		updateScore ();
@@ -78,7 +78,7 @@ public class GameManager : MonoBehaviour {
 
 	}
 
-	public void CollideWithPaddle(GameObject BallScript, GameObject paddle)
+	public void CollideWithPaddle(GameObject ball, GameObject paddle)
 {
 		// Combo grows only on paddle hits that follow a brick hit, because a ground hit clears
 		// previousCollisionObject.
@@ -139,8 +139,8 @@ public class GameManager : MonoBehaviour {
 		// list.
 		foreach (GameObject currentColumn in columns) {
 
-			int totalChilden = currentColumn.transform.childCount;
-			for(int i = 0; i < totalChilden; ++i)
+			int totalChildren = currentColumn.transform.childCount;
+			for(int i = 0; i < totalChildren; ++i)
 			{
 				GameObject childObject = currentColumn.transform.GetChild(i).gameObject;
 				if(childObject.tag.Equals("Brick"))
@@ -183,7 +183,7 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
-	public void CollideWithGround(GameObject ball, GameObject block)
+	public void CollideWithGround(GameObject ball, GameObject ground)
 	{
 		previousCollisionObject = null;
 

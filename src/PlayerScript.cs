@@ -50,8 +50,8 @@ public class PlayerScript : MonoBehaviour {
 				float rayDist = 0f;
 				if(p.Raycast(ray, out rayDist))
 				{
-					Vector3 mousepos = ray.GetPoint(rayDist);
-					transform.position = new Vector3(mousepos.x, transform.position.y, transform.position.z);
+					Vector3 touchPoint = ray.GetPoint(rayDist);
+					transform.position = new Vector3(touchPoint.x, transform.position.y, transform.position.z);
 				}
 			}
 		}

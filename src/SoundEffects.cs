@@ -34,11 +34,11 @@ public class SoundEffects : MonoBehaviour {
 		BallScript.onBallCollideWithPaddle -= CollideWithPaddle;
 	}
 
-	public void CollideWithPaddle(GameObject ball, GameObject wall)
+	public void CollideWithPaddle(GameObject ball, GameObject paddle)
 	{
 			audioSource.PlayOneShot (paddleCollision);	
 	}
-	public void CollideWithGround(GameObject ball, GameObject wall)
+	public void CollideWithGround(GameObject ball, GameObject ground)
 	{
 		audioSource.PlayOneShot (ballExplosion);
 	}
@@ -53,7 +53,7 @@ public class SoundEffects : MonoBehaviour {
 		audioSource.PlayOneShot (extraBall);
 	}
 	
-	public void CollideWithBrick(GameObject ball, GameObject block)
+	public void CollideWithBrick(GameObject ball, GameObject brick)
 	{
 		audioSource.PlayOneShot (brickCollision);	
 	}
