@@ -60,8 +60,7 @@ public class BallScript : MonoBehaviour {
 			{
 				// Scales velocity down to the cap: at speed 30 with maximum 25, dividing by 1.2
 				// gives exactly 25.
-				float dividedSpeed = (currentSpeed/maximumSpeed);
-				rigidbody.velocity = rigidbody.velocity / dividedSpeed;
+				rigidbody.velocity = rigidbody.velocity / (currentSpeed/maximumSpeed);
 			}
 
 			// Zero speed is excluded so this never divides by zero; a ball at 5 with minimum 10 is
@@ -81,7 +80,6 @@ public class BallScript : MonoBehaviour {
 		// Renderer and collider are switched off instead of destroying the ball, so the child
 		// explosion can play; removeBallFromGame destroys the ball once the particles finish.
 		explosionObject.SetActive (true);
-		BallExplosion ballExplosion = explosionObject.GetComponent<BallExplosion>();
 		ballExplosion.PlayExplosion ();
 		hasBeenLaunched = false;
 
