@@ -5,7 +5,7 @@ using Xunit;
 // The engine's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class Jobs {
+public class Features {
 	internal const string Launch = "wait 60, space, wait 5, ";
 	internal const string LoseAll = "hit ground, space, hit ground, space, hit ground, space, hit ground, space, hit ground";
 
@@ -176,28 +176,28 @@ public class Rules {
 	[Fact]
 	public void SpeedIsCutToTheMaximumAfterContacts()
 	{
-		Game game = Jobs.Start(Jobs.Launch + "hit wall, hit wall, wait 1");
-		Assert.Equal(25f, Vector3.Magnitude(Jobs.Velocity(game)), 3);
+		Game game = Features.Start(Features.Launch + "hit wall, hit wall, wait 1");
+		Assert.Equal(25f, Vector3.Magnitude(Features.Velocity(game)), 3);
 	}
 
 	[Fact]
 	public void APaddleHitWithNoBrickSinceTheLastLostBallLeavesTheCombo()
 	{
-		Game game = Jobs.Start(Jobs.Launch + "hit brick 0, hit paddle, hit ground, space, hit paddle");
+		Game game = Features.Start(Features.Launch + "hit brick 0, hit paddle, hit ground, space, hit paddle");
 		Assert.Equal("Combo: x1", game.manager.comboText.text);
 	}
 
 	[Fact]
 	public void ASecondSpaceLaunchesNothing()
 	{
-		Game game = Jobs.Start(Jobs.Launch + "space, wait 1");
-		Assert.Equal(10f, Vector3.Magnitude(Jobs.Velocity(game)), 3);
+		Game game = Features.Start(Features.Launch + "space, wait 1");
+		Assert.Equal(10f, Vector3.Magnitude(Features.Velocity(game)), 3);
 	}
 
 	[Fact]
 	public void ATouchThatMeetsNothingSelectsNothing()
 	{
-		Game game = Jobs.Start();
+		Game game = Features.Start();
 		Assert.DoesNotContain("Paddle selected", game.Run("touch began 0 0"));
 		game.Run("touch moved 700 0");
 		Assert.Equal(0f, game.paddle.transform.position.x);
@@ -206,6 +206,6 @@ public class Rules {
 	[Fact]
 	public void TheLeftArrowMovesThePaddleAtTheStart()
 	{
-		Assert.Equal(-2f, Jobs.Start("left 5").paddle.transform.position.x, 3);
+		Assert.Equal(-2f, Features.Start("left 5").paddle.transform.position.x, 3);
 	}
 }
