@@ -199,7 +199,6 @@ public class GameManager : MonoBehaviour {
 		totalBalls--;
 		updateBallCounter ();
 
-		ballLaunched = false;
 		// On the last ball the play-again button is shown instead of a new ball.
 		if (totalBalls > 0) {
 			spawnBall ();
